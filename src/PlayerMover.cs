@@ -318,24 +318,33 @@ public class PlayerMover : MonoBehaviour
 	}
 	
 	protected void JumpPressed() {
+		if (touchingGround) velocity.y = jumpSpeed;
 	}
 	
 	protected void ReloadPressed() {
 	}
 	
 	protected void UsePressed() {
+		if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out raycastHit, 3f, 1 << LayerMask.NameToLayer("Usable"))) raycastHit.collider.SendMessage("Use");
 	}
 	
 	protected void SpecialPressed() {
+		Player player = GetComponent<Player>();
+		if (player.knives > 0) {
+			player.knives--;
+			ProjectileController.LaunchKnife(Camera.main.transform.position, Camera.main.transform.forward * player.knifeSpeed);
+		}
 	}
 	
 	protected void FirePrimaryPressed() {
+		GetComponent<Player>().pistol.Fire();
 	}
 	
 	protected void FireSecondaryPressed() {
 	}
 	
 	protected void FireTertiaryPressed() {
+		GetComponent<Player>().shovel.Fire();
 	}
 	
 	public void KnockBack(Vector3 velocity) {
