@@ -46,9 +46,8 @@ public class GunArm : MonoBehaviour {
 				if(yDif>1f){
 					shoulderYM+=1f;
 				}
-				// This overwrites the height-based value above, so the shoulder always lifts with
-				// baseLiftM regardless of target height.
-				shoulderYM = baseLiftM;
+				// The base lift is added to the height-based value above.
+				shoulderYM += baseLiftM;
 				shoulder.twistForce = shoulderYM* shoulderForce;
 				
 				//elbow
