@@ -71,7 +71,7 @@ public static class Level {
 		Pickup(Collectable.CollectableType.KnifeAmmo, new Vector3(0f, 1f, 4f));
 		Pickup(Collectable.CollectableType.SingleKnife, new Vector3(0f, 1f, 5f));
 		Pickup(Collectable.CollectableType.Health, new Vector3(0f, 1f, 6f));
-		GameObject exit = Make("Exit Pickup", null, new Vector3(-4f, 1f, 19f));
+		GameObject exit = Make("Exit Pickup", null, new Vector3(-4f, 1f, 21f));
 		Collectable exitPickup = exit.AddComponent<Collectable>();
 		exitPickup.collectableType = Collectable.CollectableType.Exit;
 		exitPickup.nextLevel = Name;
@@ -87,7 +87,7 @@ public static class Level {
 		Make("Exploder", null, Vector3.zero).AddComponent<ExploderObject>();
 
 		BuildSoldier("Soldier", new Vector3(0f, 0f, 20f), Quaternion.identity, false);
-		BuildSoldier("Dog", new Vector3(4f, 0f, 19f), Quaternion.Euler(0f, 90f, 0f), true);
+		BuildSoldier("Dog", new Vector3(4f, 0f, 21f), Quaternion.Euler(0f, 90f, 0f), true);
 
 		BuildSound();
 
@@ -145,7 +145,7 @@ public static class Level {
 		g.AddComponent<DamageReceiver>();
 		Rigidbody body = g.AddComponent<Rigidbody>();
 		body.useGravity = gravity;
-		body.drag = 10f;
+		body.drag = 20f;
 		return body;
 	}
 

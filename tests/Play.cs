@@ -38,11 +38,13 @@ static class Play {
 		Engine.Frames(count, 1f / 30f);
 	}
 
-	// How often a printed line began with the text since the last call, which clears the record.
+	// How many printed lines began with the text since the level loaded or Forget.
 	public static int Printed(string text) {
-		string[] lines = output.ToString().Split('\n');
+		return Array.FindAll(output.ToString().Split('\n'), l => l.TrimStart().StartsWith(text)).Length;
+	}
+
+	public static void Forget() {
 		output.GetStringBuilder().Clear();
-		return Array.FindAll(lines, l => l.TrimStart().StartsWith(text)).Length;
 	}
 
 	public static T Get<T>(string name) where T : class {

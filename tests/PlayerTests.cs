@@ -38,7 +38,7 @@ public class PlayerTests {
 		Assert.Equal(10, player.pistol.Ammo);
 		Assert.Equal(6, player.knives);
 		Assert.True(player.shovel.Ammo > 0);
-		Play.MovePlayer(-4f, 19f);
+		Play.MovePlayer(-4f, 21f);
 		Play.Frames(1);
 		Assert.Equal(0, Play.Player.knives);
 		Assert.Equal(new Vector3(0f, 1f, 0f), Play.Player.transform.position);
