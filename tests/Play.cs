@@ -38,6 +38,11 @@ static class Play {
 		Engine.Frames(count, 1f / 30f);
 	}
 
+	// One frame as long as one fixed step, so that exactly one physics step runs.
+	public static void Step() {
+		Engine.Frame(Time.fixedDeltaTime);
+	}
+
 	// How many printed lines began with the text since the level loaded or Forget.
 	public static int Printed(string text) {
 		return Array.FindAll(output.ToString().Split('\n'), l => l.TrimStart().StartsWith(text)).Length;
