@@ -33,7 +33,6 @@ public static class Level {
 	static SphereCollider Sphere(GameObject g, float radius) {
 		SphereCollider sphere = g.AddComponent<SphereCollider>();
 		sphere.radius = radius;
-		sphere.isTrigger = true;
 		return sphere;
 	}
 
@@ -110,7 +109,7 @@ public static class Level {
 	static T Projectile<T>(string name, float radius) where T : Component, new() {
 		GameObject g = Prefab(name);
 		g.AddComponent<Rigidbody>();
-		Sphere(g, radius).isTrigger = false;
+		Sphere(g, radius);
 		return g.AddComponent<T>();
 	}
 
@@ -223,11 +222,11 @@ public static class Level {
 		soldier.otherMotors = root.GetComponentsInChildren<JointMotor>();
 
 		GameObject activation = Make(name + " Activation", null, position + rotation * new Vector3(0f, 1f, isDog ? -1.5f : -7f));
-		Sphere(activation, 1.5f);
+		Sphere(activation, 1.5f).isTrigger = true;
 		activation.AddComponent<ActivationSphere>().nazi = soldier;
 		soldier.activationSphere = activation;
 		GameObject greeting = Make(name + " Greeting", null, position + rotation * new Vector3(0f, 1f, isDog ? -2.5f : -8.5f));
-		Sphere(greeting, 1f);
+		Sphere(greeting, 1f).isTrigger = true;
 		greeting.AddComponent<GreetingsSphere>().nazi = soldier;
 	}
 

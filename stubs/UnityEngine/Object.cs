@@ -89,7 +89,6 @@ namespace UnityEngine {
 		}
 		public GameObject() : this("GameObject") { }
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy {
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -101,8 +100,6 @@ namespace UnityEngine {
 				Engine.AwakeTree(this);
 			}
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		void Attach(Component c) {
 			c.gameObject = this;

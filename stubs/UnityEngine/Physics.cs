@@ -76,7 +76,6 @@ namespace UnityEngine {
 	public struct ContactPoint {
 		public Vector3 point;
 		public Vector3 normal;
-		public Collider thisCollider;
 		public Collider otherCollider;
 	}
 
@@ -84,7 +83,6 @@ namespace UnityEngine {
 		public Collider collider;
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public static class Physics {
@@ -112,8 +110,6 @@ namespace UnityEngine {
 			return found;
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity, ~0); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, ~0); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) {
 			return Cast(origin, direction.normalized, maxDistance, Colliders(layerMask), Vector3.zero, false, out hit);
@@ -251,7 +247,7 @@ namespace UnityEngine {
 			Collision collision = new Collision();
 			collision.collider = other;
 			collision.relativeVelocity = relativeVelocity;
-			collision.contacts = new ContactPoint[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } };
+			collision.contacts = new ContactPoint[] { new ContactPoint { point = point, normal = normal, otherCollider = other } };
 			foreach (Component c in self.gameObject.components.ToArray()) {
 				if (c is MonoBehaviour) {
 					Engine.Invoke(c, "OnCollisionEnter", collision);
