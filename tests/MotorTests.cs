@@ -57,8 +57,7 @@ public class MotorTests {
 	public void WalkingRunsTheLegsHalfACycleApartThroughThePoseBandsAndStrugglesAfterAHit() {
 		Play.Load();
 		WalkingBehaviour walking = Play.Soldier.walkingBehaviour;
-		Play.MovePlayer(0f, 12f);
-		Play.Frames(2);
+		Play.WakeSoldier();
 		Assert.True(walking.leg1.straightenBackwardsLeg);
 		Assert.True(walking.leg2.bendLeg);
 		float dt = 1f / 30f;

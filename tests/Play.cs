@@ -62,4 +62,10 @@ static class Play {
 	public static void MovePlayer(float x, float z) {
 		Player.transform.position = new Vector3(x, 1f, z);
 	}
+
+	// Steps into the soldier's activation sphere, which wakes it, and lets its parts start.
+	public static void WakeSoldier() {
+		MovePlayer(0f, 12f);
+		Frames(2);
+	}
 }

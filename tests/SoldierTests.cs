@@ -36,8 +36,7 @@ public class SoldierTests {
 	[Fact]
 	public void GunArmLiftsTheShoulderMoreForAHigherTarget() {
 		Play.Load();
-		Play.MovePlayer(0f, 12f);
-		Play.Frames(2);
+		Play.WakeSoldier();
 		GunArm arm = Play.Soldier.gunArm;
 		Transform target = new GameObject("Target").transform;
 		arm.Target(target);
@@ -54,8 +53,7 @@ public class SoldierTests {
 		Play.Load();
 		Play.Keys(60, KeyCode.W);
 		NaziSoldier soldier = Play.Soldier;
-		Play.MovePlayer(0f, 12f);
-		Play.Frames(2);
+		Play.WakeSoldier();
 		Play.MovePlayer(0f, 15.5f);
 		Play.Forget();
 		Play.Keys(1, KeyCode.Mouse0);
@@ -95,8 +93,7 @@ public class SoldierTests {
 		Play.Load();
 		Play.Keys(60, KeyCode.W);
 		NaziSoldier soldier = Play.Soldier;
-		Play.MovePlayer(0f, 12f);
-		Play.Frames(2);
+		Play.WakeSoldier();
 		Play.MovePlayer(0.25f, 15.5f);
 		Play.Keys(1, KeyCode.Mouse0);
 		Assert.Null(soldier.gun.transform.parent);

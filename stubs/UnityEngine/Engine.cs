@@ -47,7 +47,6 @@ namespace UnityEngine {
 		public static void Frame(float deltaTime) {
 			Input.BeginFrame();
 			Time.time += deltaTime;
-			RunStarts();
 			fixedTimeLeft += deltaTime;
 			while (fixedTimeLeft >= Time.fixedDeltaTime - 1e-5f) {
 				fixedTimeLeft -= Time.fixedDeltaTime;

@@ -183,8 +183,9 @@ namespace UnityEngine {
 			return new Vector3(Mathf.Max(Mathf.Abs(d.x) - e.x, 0f), Mathf.Max(Mathf.Abs(d.y) - e.y, 0f), Mathf.Max(Mathf.Abs(d.z) - e.z, 0f)).magnitude;
 		}
 
+		static readonly int nazi = LayerMask.NameToLayer("Nazi"), ignoreNazi = LayerMask.NameToLayer("IgnoreNazi");
+
 		static bool Collide(Collider a, Collider b) {
-			int nazi = LayerMask.NameToLayer("Nazi"), ignoreNazi = LayerMask.NameToLayer("IgnoreNazi");
 			return !b.isTrigger && !ignored.Contains(new KeyValuePair<Collider, Collider>(a, b))
 				&& !(a.gameObject.layer == nazi && b.gameObject.layer == ignoreNazi || a.gameObject.layer == ignoreNazi && b.gameObject.layer == nazi);
 		}
