@@ -6,7 +6,9 @@ using UnityEngine;
 /// <summary>
 /// Does the host's part: builds the level and plays it at 30 frames a second from standard input. Each
 /// line names the keys held down (KeyCode names) and how many frames to hold them (1 by default); a
-/// line with only a number runs that many frames with no key down. A status line follows each line.
+/// line with only a number runs that many frames with no key down. A line "look YAW PITCH" (degrees) turns
+/// the view as the mouse does: the player about the up axis (right for positive), the camera about its own
+/// x axis (down for positive); it runs no frame. A status line follows each line.
 /// </summary>
 public static class Program {
 	public static void Main() {
@@ -14,9 +16,18 @@ public static class Program {
 		Engine.LoadLevel(0);
 		string line;
 		while ((line = Console.ReadLine()) != null) {
+			string[] words = line.Split(new[] { ' ', '\t', ',' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 3 && words[0] == "look") {
+				Transform body = GameObject.Find("First Person Controller").transform;
+				body.rotation = Quaternion.AngleAxis(float.Parse(words[1], CultureInfo.InvariantCulture), Vector3.up) * body.rotation;
+				Camera.main.transform.localRotation *= Quaternion.AngleAxis(float.Parse(words[2], CultureInfo.InvariantCulture), Vector3.right);
+				Console.WriteLine("> " + line.Trim());
+				Console.WriteLine(Status());
+				continue;
+			}
 			List<KeyCode> keys = new List<KeyCode>();
 			int frames = 1;
-			foreach (string word in line.Split(new[] { ' ', '\t', ',' }, StringSplitOptions.RemoveEmptyEntries)) {
+			foreach (string word in words) {
 				if (!int.TryParse(word, out frames)) {
 					keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), word, true));
 					frames = 1;
