@@ -17,29 +17,27 @@ public static class Program {
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			string[] words = line.Split(new[] { ' ', '\t', ',' }, StringSplitOptions.RemoveEmptyEntries);
+			Console.WriteLine("> " + line.Trim());
 			if (words.Length == 3 && words[0] == "look") {
 				Transform body = GameObject.Find("First Person Controller").transform;
 				body.rotation = Quaternion.AngleAxis(float.Parse(words[1], CultureInfo.InvariantCulture), Vector3.up) * body.rotation;
 				Camera.main.transform.localRotation *= Quaternion.AngleAxis(float.Parse(words[2], CultureInfo.InvariantCulture), Vector3.right);
-				Console.WriteLine("> " + line.Trim());
-				Console.WriteLine(Status());
-				continue;
-			}
-			List<KeyCode> keys = new List<KeyCode>();
-			int frames = 1;
-			foreach (string word in words) {
-				if (!int.TryParse(word, out frames)) {
-					keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), word, true));
-					frames = 1;
+			} else {
+				List<KeyCode> keys = new List<KeyCode>();
+				int frames = 1;
+				foreach (string word in words) {
+					if (!int.TryParse(word, out frames)) {
+						keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), word, true));
+						frames = 1;
+					}
 				}
-			}
-			Console.WriteLine("> " + line.Trim());
-			foreach (KeyCode key in keys) {
-				Input.SetKey(key, true);
-			}
-			Engine.Frames(frames, 1f / 30f);
-			foreach (KeyCode key in keys) {
-				Input.SetKey(key, false);
+				foreach (KeyCode key in keys) {
+					Input.SetKey(key, true);
+				}
+				Engine.Frames(frames, 1f / 30f);
+				foreach (KeyCode key in keys) {
+					Input.SetKey(key, false);
+				}
 			}
 			Console.WriteLine(Status());
 		}
