@@ -49,10 +49,12 @@ public class JointMotor : MonoBehaviour {
 			currentTwistAngle = joint.transform.localEulerAngles.z-joint.connectedBody.transform.localEulerAngles.z;
 		}
 		
-		// Euler angles are 0..360, so differences above 180 are mapped down; e.g. 350 minus 10 is
-		// 340, which becomes -20.
+		// Euler angles are 0..360, so differences above 180 are mapped down and below -180 up; e.g.
+		// 350 minus 10 is 340, which becomes -20.
 		if(currentTwistAngle>180){
 			currentTwistAngle-=360f;
+		}else if(currentTwistAngle<-180){
+			currentTwistAngle+=360f;
 		}
 	}
 }

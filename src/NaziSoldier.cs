@@ -94,7 +94,7 @@ public class NaziSoldier : MonoBehaviour {
 			torsoString.targetDesiredAngle = ang;
 			if (isDog && minBarkDelay < 0f && health > 0) {
 				Sound.PlaySoundEffectAt(Sound.instance.dogGreet, activationSphere.transform.position + Vector3.up, .3f);
-				minBarkDelay = Random.Range(2, 3);
+				minBarkDelay = Random.Range(2f, 3f);
 			}
 		}
 	}
@@ -180,6 +180,7 @@ public class NaziSoldier : MonoBehaviour {
 
 		if (damageObject.damageType == DamageType.Shovel) {
 			// Entries may be destroyed objects, which Unity reports as null.
+			embeddedKnives.RemoveAll(k => k == null);
 			if (embeddedKnives.Count > 0 && embeddedKnives[0] != null) {
 				BecomeKnife becomeKnife = embeddedKnives[0].gameObject.AddComponent<BecomeKnife>();
 				embeddedKnives.RemoveAt(0);
@@ -210,9 +211,9 @@ public class NaziSoldier : MonoBehaviour {
 				gunArm2.enabled = false;
 			}
 			DisableArmOccilation();
-			// Compares against health before this hit's damage, not counting the extra shovel
-			// point, so death sounds play only on the killing hit and not on hits to a corpse.
-			if (health + damageObject.damage > 0) {
+			// Compares against health before this hit's damage and any extra shovel point, so death
+			// sounds play only on the killing hit and not on hits to a corpse.
+			if (health + damageObject.damage + (damageObject.damageType == DamageType.Shovel && shovelDamage > 5 ? 1 : 0) > 0) {
 				if (isDog) {
 					Sound.PlaySoundEffectAt(Sound.instance.dogDie, activationSphere.transform.position + Vector3.up, .45f);
 				} else {

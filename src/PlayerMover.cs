@@ -118,9 +118,8 @@ public class PlayerMover : MonoBehaviour
 			
 			if (touchingGround) { // On ground
 				// At 30 frames per second t is about 0.033, so about 10% of velocity is lost each
-				// frame; a step longer than 1/3 second makes the factor negative and flips the
-				// velocity.
-				velocity *= 1f - (t*3f); // Gradiently decaying control over movement (friction)
+				// frame; a step longer than 1/3 second stops the player.
+				velocity *= Mathf.Clamp01(1f - (t*3f)); // Gradiently decaying control over movement (friction)
 				
 				AddVelocityFromKeys(t); // Key input will add the director vector to the player's velocity
 				float vm = velocity.magnitude; // Velocity magnitude
@@ -133,7 +132,7 @@ public class PlayerMover : MonoBehaviour
 						AddVelocityFromKeys(t * (1f-(vm/speed))); 	
 				}
 				else
-					velocity *= 1 - (t*5f);  // Sudden "brakes" if the player is not pressing keys
+					velocity *= Mathf.Clamp01(1 - (t*5f));  // Sudden "brakes" if the player is not pressing keys
 				
 			}
 			else { // In the air
@@ -189,7 +188,7 @@ public class PlayerMover : MonoBehaviour
 	// Calculates correct velocity to not clip the wall in that direction, including an adaptive margin of error
 	protected bool ClampDirectionToWall(Vector3 direction, Vector3 offset, ref Vector3 velocityT, float vTMagnitude) { // Shoots a ray in the given direction, including for specific placements of origins for rays to increase collision detection accuracy, then adjust the velocity according to the new distance from the wall
 		// Front
-		if (Physics.Raycast(new Vector3(transform.position.x + offset.x + velocityT.x, transform.position.y + .1f + offset.y + velocityT.y, transform.position.z + offset.z + velocityT.z) + velocityT - errorMargin*1*direction, direction, out raycastHit, radius + errorMargin*2 + vTMagnitude*2, groundLayer)) { // Extends the length of the ray to detect wider angles
+		if (Physics.Raycast(new Vector3(transform.position.x + offset.x + velocityT.x, transform.position.y + .1f + offset.y + velocityT.y, transform.position.z + offset.z + velocityT.z) - errorMargin*1*direction, direction, out raycastHit, radius + errorMargin*2 + vTMagnitude*2, groundLayer)) { // Extends the length of the ray to detect wider angles
 			// A negative value means the wall would be nearer than radius after this step; adding
 			// it along the direction pulls the step back by that overlap.
 			float dir0 = raycastHit.distance - radius;
@@ -201,7 +200,7 @@ public class PlayerMover : MonoBehaviour
 			}
 		}
 		// Mid
-		if (Physics.Raycast(new Vector3(transform.position.x + offset.x + velocityT.x, transform.position.y + .6f + offset.y + velocityT.y, transform.position.z + offset.z + velocityT.z) + velocityT - errorMargin*1*direction, direction, out raycastHit, radius + errorMargin*2 + vTMagnitude*2, groundLayer)) {
+		if (Physics.Raycast(new Vector3(transform.position.x + offset.x + velocityT.x, transform.position.y + .6f + offset.y + velocityT.y, transform.position.z + offset.z + velocityT.z) - errorMargin*1*direction, direction, out raycastHit, radius + errorMargin*2 + vTMagnitude*2, groundLayer)) {
 			float dir1 = raycastHit.distance - radius;
 			if (dir1 < 0) {
 				velocityT += dir1*direction;
@@ -209,7 +208,7 @@ public class PlayerMover : MonoBehaviour
 			}
 		}	
 		// Top
-		if (Physics.Raycast(new Vector3(transform.position.x + offset.x + velocityT.x, transform.position.y + 1.1f + offset.y + velocityT.y, transform.position.z + offset.z + velocityT.z) + velocityT - errorMargin*1*direction, direction, out raycastHit, radius + errorMargin*2 + vTMagnitude*2, groundLayer)) {
+		if (Physics.Raycast(new Vector3(transform.position.x + offset.x + velocityT.x, transform.position.y + 1.1f + offset.y + velocityT.y, transform.position.z + offset.z + velocityT.z) - errorMargin*1*direction, direction, out raycastHit, radius + errorMargin*2 + vTMagnitude*2, groundLayer)) {
 			float dir2 = raycastHit.distance - radius;
 			if (dir2 < 0) {
 				velocityT += dir2*direction;

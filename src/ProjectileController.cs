@@ -23,7 +23,7 @@ public class ProjectileController : MonoBehaviour {
 	public static void LaunchRock(Vector3 spawnPos, Vector3 velocity){
 		ThrownProjectile p = Instantiate(instance.rockPrefab,spawnPos,Quaternion.LookRotation(velocity)) as ThrownProjectile;
 		p.canDamage = true;
-		p.transform.LookAt(velocity);
+		p.transform.LookAt(p.transform.position+velocity);
 		p.GetComponent<Rigidbody>().velocity = velocity;
 	}
 	
@@ -38,7 +38,7 @@ public class ProjectileController : MonoBehaviour {
 		NaziProjectile p = Instantiate(instance.naziProjectilePrefab,spawnPos,Quaternion.LookRotation(velocity)) as NaziProjectile;
 		// Gun shots are spawned with the gun's collider ignored so the bullet does not hit the
 		// weapon that fired it.
-		p.transform.LookAt(velocity);
+		p.transform.LookAt(p.transform.position+velocity);
 		p.GetComponent<Rigidbody>().velocity = velocity;
 		// Only the collision with this one gun collider is ignored; the soldier's other body parts
 		// can still be hit.

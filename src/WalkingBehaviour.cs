@@ -35,6 +35,7 @@ public class WalkingBehaviour : MonoBehaviour {
 	
 	protected virtual void RunWalking(){
 		walkTimeStruggle-=Time.deltaTime;
+		weakForceTime-=Time.deltaTime;
 		// After a hit the cycle runs at double speed for a time.
 		float deltaT = Time.deltaTime+ (walkTimeStruggle>0 ? Time.deltaTime : 0);
 		leg1Counter+=deltaT;
@@ -60,7 +61,6 @@ public class WalkingBehaviour : MonoBehaviour {
 		}else{
 			leg.straightenForwardsLeg = true;
 		}
-		weakForceTime-=Time.deltaTime;
 		// Weakness here boosts the legs instead; at full weakness force is four times walkForce,
 		// falling to plain walkForce.
 		float weakFM = Mathf.Clamp01(weakForceTime/weakForceDelay);

@@ -77,6 +77,11 @@ public class MotorTests {
 		Play.Frames(1);
 		Assert.Equal(2f * dt, walking.leg1Counter - counter, 4);
 		Assert.True(walking.leg1.forceStrength > walking.walkForce);
+		// The weakness boost wears off over weakForceDelay, once a frame for both legs.
+		walking.Disable(0f, 1f);
+		Play.Frames(1);
+		Assert.Equal(4f - 3f * dt, walking.leg1.forceStrength / walking.walkForce, 4);
+		Assert.Equal(walking.leg1.forceStrength, walking.leg2.forceStrength);
 	}
 
 	[Fact]

@@ -31,6 +31,10 @@ public class SoldierTests {
 		Vector3 front = Quaternion.Euler(0f, soldier.torsoString.targetDesiredAngle, 0f) * Vector3.back;
 		Assert.Equal(0f, Vector3.Cross(front, new Vector3(toPlayer.x, 0f, toPlayer.z).normalized).y, 3);
 		Assert.True(Vector3.Dot(front, toPlayer) > 0f);
+		// A bullet leaves facing along its flight, wherever it starts.
+		ProjectileController.LaunchNaziProjectile(soldier.gun.GetComponent<Collider>(), new Vector3(0f, 1.5f, 16f), Vector3.right * 100f);
+		NaziProjectile[] bullets = Object.FindObjectsOfType<NaziProjectile>();
+		Assert.Equal(Vector3.right, bullets[bullets.Length - 1].transform.forward);
 	}
 
 	[Fact]
