@@ -165,6 +165,7 @@ public class NaziSoldier : MonoBehaviour {
 	}
 
 	public void Damage(DamageObject damageObject) {
+		int healthBeforeHit = health;
 		health -= damageObject.damage;
 		if (damageJumpForce > 0f) {
 			torsoString.GetComponent<Rigidbody>().AddForce(Vector3.up * damageJumpForce, ForceMode.Impulse);	
@@ -179,9 +180,9 @@ public class NaziSoldier : MonoBehaviour {
 		}
 
 		if (damageObject.damageType == DamageType.Shovel) {
-			// Entries may be destroyed objects, which Unity reports as null.
+			// Destroyed knives, which Unity reports as null, are dropped first.
 			embeddedKnives.RemoveAll(k => k == null);
-			if (embeddedKnives.Count > 0 && embeddedKnives[0] != null) {
+			if (embeddedKnives.Count > 0) {
 				BecomeKnife becomeKnife = embeddedKnives[0].gameObject.AddComponent<BecomeKnife>();
 				embeddedKnives.RemoveAt(0);
 				becomeKnife.Launch(Vector3.up * 8f, Random.onUnitSphere * 40f);
@@ -211,9 +212,9 @@ public class NaziSoldier : MonoBehaviour {
 				gunArm2.enabled = false;
 			}
 			DisableArmOccilation();
-			// Compares against health before this hit's damage and any extra shovel point, so death
-			// sounds play only on the killing hit and not on hits to a corpse.
-			if (health + damageObject.damage + (damageObject.damageType == DamageType.Shovel && shovelDamage > 5 ? 1 : 0) > 0) {
+			// Compares against health before this hit, so death sounds play only on the killing hit
+			// and not on hits to a corpse.
+			if (healthBeforeHit > 0) {
 				if (isDog) {
 					Sound.PlaySoundEffectAt(Sound.instance.dogDie, activationSphere.transform.position + Vector3.up, .45f);
 				} else {
