@@ -82,7 +82,7 @@ public class EffectsController : MonoBehaviour {
 	/// <summary>
 	/// Returns the spawned object so the caller can parent or remove it.
 	/// </summary>
-	internal static GameObject CreateBleed (Vector3 vector3) {
-		return Instantiate(instance.bleedEffect, vector3, Quaternion.identity) as GameObject;
+	internal static GameObject CreateBleed (Vector3 pos) {
+		return Instantiate(instance.bleedEffect, pos, Quaternion.identity) as GameObject;
 	}
 }
