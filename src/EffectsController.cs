@@ -21,8 +21,7 @@ public class EffectsController : MonoBehaviour {
 	}
 
 	public static void CreateConcreteBulletImpact(Vector3 pos, Vector3 normal) {
-		ParticleSystem particles;
-		particles = Instantiate(instance.concreteParticles, pos, Quaternion.identity) as ParticleSystem;
+		ParticleSystem particles = Instantiate(instance.concreteParticles, pos, Quaternion.identity);
 		// LookAt(pos + normal) points the emitter's forward axis along the surface normal, so
 		// particles spray away from the hit surface.
 		particles.transform.LookAt(pos+normal);
@@ -31,8 +30,7 @@ public class EffectsController : MonoBehaviour {
 		Destroy(particles.gameObject, 1f);
 	}
 	public static void CreateBloodBulletImpact(Vector3 pos, Vector3 normal) {
-		ParticleSystem particles;
-		particles = Instantiate(instance.bloodParticles, pos, Quaternion.identity) as ParticleSystem;
+		ParticleSystem particles = Instantiate(instance.bloodParticles, pos, Quaternion.identity);
 		particles.transform.LookAt(pos+normal);
 		particles.Play();
 		Destroy(particles.gameObject, 1f);
@@ -59,22 +57,20 @@ public class EffectsController : MonoBehaviour {
 				particles = instance.concreteParticles;
 				break;
 		}
-		ParticleSystem newParticles = Instantiate(particles, pos, Quaternion.identity) as ParticleSystem;
+		ParticleSystem newParticles = Instantiate(particles, pos, Quaternion.identity);
 		newParticles.transform.LookAt(pos + normal);
 		newParticles.Play();
 		Destroy(newParticles.gameObject, 1f);
 	}
 
 	public static void CreateBloodGush(Vector3 pos) {
-		GameObject particleEffect;
-		particleEffect = Instantiate(instance.bloodGush1, pos, Quaternion.identity) as GameObject;
+		GameObject particleEffect = Instantiate(instance.bloodGush1, pos, Quaternion.identity);
 		// Points the gush straight up when no normal is given.
 		particleEffect.transform.LookAt(pos + Vector3.up);
 	}
 
 	public static void CreateBloodGush(Vector3 pos, Vector3 normal) {
-		GameObject particleEffect;
-		particleEffect = Instantiate(instance.bloodGush1, pos, Quaternion.identity) as GameObject;
+		GameObject particleEffect = Instantiate(instance.bloodGush1, pos, Quaternion.identity);
 		particleEffect.transform.LookAt(pos+normal);
 		Debug.Log ("Normal " + normal);
 	}
@@ -83,6 +79,6 @@ public class EffectsController : MonoBehaviour {
 	/// Returns the spawned object so the caller can parent or remove it.
 	/// </summary>
 	internal static GameObject CreateBleed (Vector3 pos) {
-		return Instantiate(instance.bleedEffect, pos, Quaternion.identity) as GameObject;
+		return Instantiate(instance.bleedEffect, pos, Quaternion.identity);
 	}
 }

@@ -21,21 +21,21 @@ public class ProjectileController : MonoBehaviour {
 	}
 	
 	public static void LaunchRock(Vector3 spawnPos, Vector3 velocity){
-		ThrownProjectile p = Instantiate(instance.rockPrefab,spawnPos,Quaternion.LookRotation(velocity)) as ThrownProjectile;
+		ThrownProjectile p = Instantiate(instance.rockPrefab,spawnPos,Quaternion.LookRotation(velocity));
 		p.canDamage = true;
 		p.transform.LookAt(p.transform.position+velocity);
 		p.GetComponent<Rigidbody>().velocity = velocity;
 	}
 	
 	public static void LaunchKnife(Vector3 spawnPos, Vector3 velocity){
-		ThrownProjectile p = Instantiate(instance.knifePrefab,spawnPos,Quaternion.LookRotation(velocity)) as ThrownProjectile;
+		ThrownProjectile p = Instantiate(instance.knifePrefab,spawnPos,Quaternion.LookRotation(velocity));
 		p.canDamage = true;
 		p.transform.LookAt(p.transform.position+(velocity*10));
 		p.GetComponent<Rigidbody>().velocity = velocity;
 	}
 	
 	public static void LaunchNaziProjectile(Collider gunCollider, Vector3 spawnPos, Vector3 velocity){
-		NaziProjectile p = Instantiate(instance.naziProjectilePrefab,spawnPos,Quaternion.LookRotation(velocity)) as NaziProjectile;
+		NaziProjectile p = Instantiate(instance.naziProjectilePrefab,spawnPos,Quaternion.LookRotation(velocity));
 		// Gun shots are spawned with the gun's collider ignored so the bullet does not hit the
 		// weapon that fired it.
 		p.transform.LookAt(p.transform.position+velocity);

@@ -53,7 +53,7 @@ public class Sound : MonoBehaviour {
     {
         // Each call spawns its own source, so overlapping effects never cut each other off. The
         // array must be non-empty.
-        AudioSource source = Instantiate(instance.oneshotPrefab, pos, Quaternion.identity) as AudioSource;
+        AudioSource source = Instantiate(instance.oneshotPrefab, pos, Quaternion.identity);
         source.clip = clip[Random.Range(0, clip.Length)];
         source.volume = vol;
         source.pitch = Random.Range(0.9f, 1.1f);
