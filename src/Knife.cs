@@ -70,8 +70,7 @@ public class Knife : ThrownProjectile
 				}
 				else { // Already attached a knife, or hit a metal part of the Nazi
 					canAttach = false;
-					Vector3 relVelocity = collision.relativeVelocity;
-					if (relVelocity.magnitude > 10f) {
+					if (collision.relativeVelocity.magnitude > 10f) {
 						EffectsController.CreateBulletImpact(collision.collider.tag, collision.contacts[0].point, collision.contacts[0].normal);
 						
 						GetComponent<Rigidbody>().AddTorque(transform.TransformDirection(Vector3.right) * -30);

@@ -86,8 +86,7 @@ public class PlayerMover : MonoBehaviour
 	}
 	
 	public float GetHorizontalVelocity() {
-		Vector3 temp = new Vector3(velocity.x, 0, velocity.z);
-		return temp.magnitude;
+		return new Vector3(velocity.x, 0, velocity.z).magnitude;
 	}
 	
 	public bool IsTouchingGround() {
