@@ -15,7 +15,7 @@ public class ArmMotor : MonoBehaviour {
 	
 	
 	
-	protected bool wasBendLeg = false;
+	protected bool wasBendArm = false;
 	protected bool wasStraightenLeg = false;
 	public float forceStrength = 1000f;
 	// Use this for initialization
@@ -25,7 +25,7 @@ public class ArmMotor : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(bendArm && !wasBendLeg){
+		if(bendArm && !wasBendArm){
 			thighMotor.twistForce = forceStrength;
 			kneeMotor.twistForce = -forceStrength;
 		}
@@ -34,7 +34,7 @@ public class ArmMotor : MonoBehaviour {
 			thighMotor.twistForce = -forceStrength;
 			kneeMotor.twistForce = forceStrength;
 		}
-		wasBendLeg = bendArm;
+		wasBendArm = bendArm;
 		wasStraightenLeg=straightenLeg;
 	}
 }
