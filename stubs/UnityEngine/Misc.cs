@@ -74,7 +74,6 @@ namespace UnityEngine {
 	}
 
 	public class ParticleSystem : Component {
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 
 		public void Play() {
@@ -89,10 +88,9 @@ namespace UnityEngine {
 			isPlaying = false;
 		}
 
+		// Plays on waking, as Unity's particle systems do by default.
 		internal override void OnAwake() {
-			if (playOnAwake) {
-				Play();
-			}
+			Play();
 		}
 	}
 
